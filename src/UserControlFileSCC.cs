@@ -35,6 +35,7 @@ namespace SCCSourceControl
         public UserControlFileSCC()
         {
             InitializeComponent();
+            treeViewDirFile.PathSeparator = System.IO.Path.DirectorySeparatorChar.ToString();
             msscci.eLogEvent += new msscciWrapper.aEventHandler(LogMessage);
             msscci.eSCCstatus += new msscciWrapper.bEventHandler(msscciStatus);
         }
@@ -235,9 +236,9 @@ namespace SCCSourceControl
             try
             {
                 // The local path comes from a byte buffer, so trailing NULs are trimmed and
-                // forward slashes become backslashes to match the paths DirectoryInfo reports. An
-                // empty result skips the whole refresh and leaves the tree as it was.
-                string rootdir = msscci.ConvertByteArrayToString(msscci.lpLocalPath).Replace("/", @"\");
+                // forward slashes become the platform's separator to match the paths DirectoryInfo
+                // reports. An empty result skips the whole refresh and leaves the tree as it was.
+                string rootdir = msscci.ConvertByteArrayToString(msscci.lpLocalPath).Replace("/", System.IO.Path.DirectorySeparatorChar.ToString());
                 rootdir = rootdir.Trim('\0');
                 if (rootdir != "")
                 {
@@ -752,8 +753,8 @@ namespace SCCSourceControl
             try
             {
                 ProcessStartInfo psi = new ProcessStartInfo();
-                // Explorer gets the same trimmed, backslash path that RefreshTree uses.
-                psi.Arguments = msscci.ConvertByteArrayToString(msscci.lpLocalPath).Trim('\0').Replace("/", @"\");
+                // Explorer gets the same trimmed path, in the platform's separators, that RefreshTree uses.
+                psi.Arguments = msscci.ConvertByteArrayToString(msscci.lpLocalPath).Trim('\0').Replace("/", System.IO.Path.DirectorySeparatorChar.ToString());
                 psi.FileName = "explorer.exe";
                 Process.Start(psi);
             }
