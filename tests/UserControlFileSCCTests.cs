@@ -64,9 +64,14 @@ namespace SCCSourceControl.Tests
             return Path.Combine(local, name);
         }
 
+        static object Call(UserControlFileSCC control, string method, params object[] args)
+        {
+            return typeof(UserControlFileSCC).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, args);
+        }
+
         object Call(string method, params object[] args)
         {
-            return typeof(UserControlFileSCC).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(scc, args);
+            return Call(scc, method, args);
         }
 
         void Click(string handler)
@@ -450,7 +455,7 @@ namespace SCCSourceControl.Tests
                 bob.eSCCstatus += (s, p) => { };
                 bob.msscci.Initialize(provider);
                 Environment.SetEnvironmentVariable("SCCSTUB_USER", "bob");
-                typeof(UserControlFileSCC).GetMethod("buttonItemConnect_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bob, new object[] { null, EventArgs.Empty });
+                Call(bob, "buttonItemConnect_Click", null, EventArgs.Empty);
                 Assert.True(bob.msscci.CheckOut(bob.Handle, a));
                 bob.msscci.Uninitialize();
             }
