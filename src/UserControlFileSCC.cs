@@ -215,7 +215,7 @@ namespace SCCSourceControl
                 // A left click still updates item visibility but shows no menu.
                 if(e.Button== MouseButtons.Right)
                 {
-                    contextMenuStrip1.Show(this,e.Location);
+                    contextMenuStrip1.Show(treeViewDirFile,e.Location);
                 }
             }
             catch (Exception x)
