@@ -114,7 +114,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J01_InitializeEnablesConnectRunAndPreferences()
+        public void InitializeEnablesConnectRunAndPreferences()
         {
             Assert.Equal(new[] { "LOADPASS", "INITPASS" }, wrapperStatus);
             Assert.True(Enabled("buttonItemConnect") && Enabled("buttonItemRunSCC") && Enabled("buttonItemSetup"));
@@ -135,7 +135,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J02_ConnectOpensTheProjectAndFillsTheTree()
+        public void ConnectOpensTheProjectAndFillsTheTree()
         {
             string a = Controlled("a.txt");
             Click("buttonItemConnect_Click");
@@ -166,7 +166,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J03_RefreshListsFoldersThenFilesWithTheirStatus()
+        public void RefreshListsFoldersThenFilesWithTheirStatus()
         {
             string a = Controlled("a.txt");
             Write(Path.Combine(local, "z.txt"), "z");
@@ -187,7 +187,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J04_DisconnectClosesTheProjectAndClearsTheTree()
+        public void DisconnectClosesTheProjectAndClearsTheTree()
         {
             Controlled("a.txt");
             Click("buttonItemConnect_Click");
@@ -199,7 +199,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J05_GetFilesCopiesTheDatabaseIntoTheLocalPath()
+        public void GetFilesCopiesTheDatabaseIntoTheLocalPath()
         {
             Write(Path.Combine(db, "sub", "b.txt"), "database");
             Click("buttonItemConnect_Click");
@@ -210,7 +210,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J06_RightClickShowsTheMenuOfTheNodesIcon()
+        public void RightClickShowsTheMenuOfTheNodesIcon()
         {
             string a = Controlled("a.txt");
             Write(Path.Combine(local, "folder", "f.txt"), "f");
@@ -249,7 +249,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J07_OpenHandsAnExistingFileToTheHost()
+        public void OpenHandsAnExistingFileToTheHost()
         {
             string a = Controlled("a.txt");
             Write(Path.Combine(db, "gone.txt"), "g");
@@ -260,7 +260,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J08_CheckOutMarksTheFileCheckedOut()
+        public void CheckOutMarksTheFileCheckedOut()
         {
             string a = Controlled("a.txt");
             Click("buttonItemConnect_Click");
@@ -271,7 +271,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J09_CheckInStoresTheFile()
+        public void CheckInStoresTheFile()
         {
             string a = Controlled("a.txt");
             Click("buttonItemConnect_Click");
@@ -283,7 +283,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J10_UndoCheckoutRestoresTheFile()
+        public void UndoCheckoutRestoresTheFile()
         {
             string a = Controlled("a.txt");
             Click("buttonItemConnect_Click");
@@ -296,7 +296,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J11_GetFileCopiesTheDatabaseVersion()
+        public void GetFileCopiesTheDatabaseVersion()
         {
             Write(Path.Combine(db, "b.txt"), "database");
             Click("buttonItemConnect_Click");
@@ -307,7 +307,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J12_AddFilePutsAPlainFileUnderControl()
+        public void AddFilePutsAPlainFileUnderControl()
         {
             string n = Path.Combine(local, "new.txt");
             Write(n, "new");
@@ -319,7 +319,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J13_ViewHistoryLogsTheProvidersHistory()
+        public void ViewHistoryLogsTheProvidersHistory()
         {
             string n = Path.Combine(local, "new.txt");
             Write(n, "new");
@@ -336,7 +336,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J14_PropertiesLogsStatusAndCheckout()
+        public void PropertiesLogsStatusAndCheckout()
         {
             string a = Controlled("a.txt");
             Click("buttonItemConnect_Click");
@@ -346,7 +346,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J15_RunSourceControlClientListsTheDatabase()
+        public void RunSourceControlClientListsTheDatabase()
         {
             Controlled("a.txt");
             Click("buttonItemConnect_Click");
@@ -355,7 +355,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J16_OpenPreferencesShowsTheProvidersOptions()
+        public void OpenPreferencesShowsTheProvidersOptions()
         {
             Click("buttonItemConnect_Click");
             Click("buttonItemSetup_Click");
@@ -363,7 +363,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J17_BrowseStartsExplorerWithTheLocalPath()
+        public void BrowseStartsExplorerWithTheLocalPath()
         {
             string bin = Path.Combine(root, "bin"), args = Path.Combine(root, "args");
             Write(Path.Combine(bin, "explorer.exe"), "#!/bin/sh\necho \"$1\" > " + args + "\n");
@@ -385,14 +385,14 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J18_ConfigureAsksTheHost()
+        public void ConfigureAsksTheHost()
         {
             Click("buttonItemConfigureSourceControl_Click");
             Assert.Equal(new[] { "SETTING SCC" }, status);
         }
 
         [Fact]
-        public void J19_CheckProjectInfoNeedsUserPathAndProject()
+        public void CheckProjectInfoNeedsUserPathAndProject()
         {
             Assert.False(scc.CheckProjectInfo());
             Click("buttonItemConnect_Click");
@@ -402,7 +402,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J20_EnableSCCTogglesTheToolbarButKeepsConfigure()
+        public void EnableSCCTogglesTheToolbarButKeepsConfigure()
         {
             scc.enableSCC(false);
             Assert.False(Enabled("buttonItemConnect") || Enabled("buttonItemRunSCC") || Enabled("buttonItemSetup"));
@@ -413,7 +413,7 @@ namespace SCCSourceControl.Tests
         }
 
         [Fact]
-        public void J21_StatusesToggleTheToolbarOrReachTheHost()
+        public void StatusesToggleTheToolbarOrReachTheHost()
         {
             Assert.Contains("Provider : SCC stand-in", log);
             Call("msscciStatus", "OPENPASS", "p");
