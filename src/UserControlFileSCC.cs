@@ -250,14 +250,14 @@ namespace SCCSourceControl
                     // is its lowercase full path, which is what Nodes.Find and the status list
                     // lookups below match against.
                     treeViewDirFile.Nodes.Add(rootdir, rootdir, 1, 1).Tag = 0; //add node root path
-                    TreeNode roodnode = treeViewDirFile.Nodes[0];
+                    TreeNode rootnode = treeViewDirFile.Nodes[0];
                     // PopulateTree rebuilds nDirList on each refresh, and ShowHistory uses it to
                     // tell folders from files.
                     msscci.nDirList.Clear();
                     if (System.IO.Directory.Exists(rootdir))
                     {
                         //build directory/file tree
-                        PopulateTree(rootdir.ToLower(), roodnode);
+                        PopulateTree(rootdir.ToLower(), rootnode);
                     }
                     //scan sourcesafe database 
                     msscci.QueryInfo(Handle, rootdir);
